@@ -1,6 +1,6 @@
 using System;
 using System.Collections.Generic;
-using WPFUDXPictuerBox;
+using TestOfSOLTETIAPictureBox.Models;
 using System.Windows;
 using System.Windows.Navigation;
 using TestOfSOLTETIAPictureBox.Views;

@@ -1,7 +1,6 @@
 using System;
 using System.Windows;
 using System.Windows.Controls;
-using HtmlRenderer.PdfSharp;
 using Microsoft.Web.WebView2.Core;
 using PdfSharp.Pdf;
 using PdfSharp;

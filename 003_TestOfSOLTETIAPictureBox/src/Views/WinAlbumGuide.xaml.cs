@@ -2,8 +2,6 @@
 using System.Windows.Controls;
 using Microsoft.WindowsAPICodePack.Dialogs;
 using System;
-using Microsoft.WindowsAPICodePack.Shell;
-using Microsoft.WindowsAPICodePack.Shell.PropertySystem;
 using TestOfSOLTETIAPictureBox.Models;
 
 namespace TestOfSOLTETIAPictureBox.Views
