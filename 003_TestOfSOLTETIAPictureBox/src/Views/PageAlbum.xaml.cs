@@ -130,6 +130,7 @@ namespace TestOfSOLTETIAPictureBox.Views
         Txb表示日数.Text = albumItem.表示日数.ToString();
       }
       else { Txb表示日数.Text = ""; }
+      Ckb全表示.IsChecked = albumItem.全表示;
       return albumItem;
 
     }

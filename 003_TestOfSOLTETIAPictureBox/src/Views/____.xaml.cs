@@ -354,6 +354,7 @@ namespace TestOfSOLTETIAPictureBox.Views
                 if (period.ShowDialog() == true)
                 {
                     flgEscape = true;
+                    Application.Current.Properties["MyParts"] = list;
                     if (period.全検索)
                     {
                         nw.Cursor = Cursors.Wait;
