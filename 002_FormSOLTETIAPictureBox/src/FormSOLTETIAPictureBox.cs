@@ -17,7 +17,7 @@ namespace FormSOLTETIAPictureBox
 		private System.Windows.Forms.PictureBox PcbFormSOLTETIA;
 		private bool my画像クリア;
 		/// <summary>
-		/// Opened only by a GIF load; other formats close their stream inside GetMyイメージ.
+		/// Opened only by a GIF load; other formats are read into memory inside GetMyイメージ.
 		/// </summary>
 		private FileStream G_stream;
 
@@ -36,7 +36,11 @@ namespace FormSOLTETIAPictureBox
 
 		private void PcbFormSOLTETIA_DoubleClick(object sender, EventArgs e) {
 			//ダブルクリックで標準画像ソフトで表示
-			System.Diagnostics.Process.Start( Myフルパス );
+			try {
+				System.Diagnostics.Process.Start( Myフルパス );
+			} catch {
+				Console.WriteLine("画像を開けませんでした");
+			}
 		}
 
 		public bool My画像クリア {
@@ -81,10 +85,12 @@ namespace FormSOLTETIAPictureBox
 			// The extension is lower-cased, so "photo.GIF" also takes the GIF branch.
 			string myextension = Path.GetExtension( apath ).ToLower();
 			if( myextension != ".gif" ){
-				FileStream stream = new FileStream(apath, FileMode.Open, FileAccess.Read);
-				result = Image.FromStream( stream );
-				stream.Close();
+				// The file is read whole and closed at once, even when it is no picture; the image
+				// keeps the memory stream it needs for as long as it lives.
+				result = Image.FromStream( new MemoryStream( File.ReadAllBytes( apath ) ) );
 			} else {
+				// The previous GIF's stream is closed before the next one takes its place.
+				G_stream?.Close();
 				G_stream = new FileStream(apath, FileMode.Open, FileAccess.Read);
 				result = Image.FromStream( G_stream );
 			}
