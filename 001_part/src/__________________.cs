@@ -74,8 +74,11 @@ namespace フォルダを指定して画像を一覧表示
                 if( value != "")
                 {
                     // Myイメージ is not updated here, so after a path load its getter still returns
-                    // the earlier value.
+                    // the earlier value. The picture an earlier path loaded is disposed, which lets
+                    // its file go; one assigned through Myイメージ belongs to the caller.
+                    Image shown = MyPCB.Image;
                     MyPCB.Image = System.Drawing.Image.FromFile(value);
+                    if (shown != myイメージ) shown?.Dispose();
                 }
             }
         }
