@@ -29,7 +29,7 @@ namespace IxvaTix
         //戻り値なしのコールバック
         private static void MyPathPropertyChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
-            string value = e.NewValue.ToString();
+            string value = Convert.ToString(e.NewValue);
 
             if (value == "")
             {
@@ -37,8 +37,8 @@ namespace IxvaTix
             }
 
             // Values set by bindings or styles skip the CLR setter, so the callback forwards
-            // non-empty paths to MyPath, where the image loading lives. An empty path returns
-            // early and keeps the current preview.
+            // non-empty paths to MyPath, where the image loading lives. An empty or null path
+            // returns early and keeps the current preview.
             IxvaTix IxvaTixContol = (IxvaTix)d;
 
             IxvaTixContol.MyPath = value;
@@ -53,19 +53,21 @@ namespace IxvaTix
             var bi = new BitmapImage();
 
             //jpegはストリームで開かないと回転させれない
-            var s = File.OpenRead(path);
-            bi.BeginInit();
-            bi.StreamSource = s;
-            bi.DecodePixelWidth = 240;
-            // OnLoad reads the whole stream during EndInit, which is why the stream can be closed
-            // right after. Because only the width is set, the height follows the aspect ratio, so
-            // a 4000x3000 photo decodes to 240x180.
-            bi.CacheOption = BitmapCacheOption.OnLoad;
-            bi.Rotation = rotation;
-            bi.EndInit();
-            // Freezing makes the bitmap read-only, so it can be used across threads.
-            bi.Freeze();
-            s.Close();
+            using (var s = File.OpenRead(path))
+            {
+                bi.BeginInit();
+                bi.StreamSource = s;
+                bi.DecodePixelWidth = 240;
+                // OnLoad reads the whole stream during EndInit, which is why the stream can be
+                // closed right after. Because only the width is set, the height follows the aspect
+                // ratio, so a 4000x3000 photo decodes to 240x180.
+                bi.CacheOption = BitmapCacheOption.OnLoad;
+                bi.Rotation = rotation;
+                bi.EndInit();
+                // Freezing makes the bitmap read-only, so it can be used across threads.
+                bi.Freeze();
+                s.Close();
+            }
 
             return bi;
         }
@@ -77,7 +79,8 @@ namespace IxvaTix
             get { return (string)GetValue(MyPathProperty); }
             set
             {
-                SetValue(MyPathProperty, value);
+                // SetCurrentValue keeps a binding on MyPath, so later source changes still arrive.
+                SetCurrentValue(MyPathProperty, value);
                 //ファイルのフルパスが渡ってくる。
 
                 try
