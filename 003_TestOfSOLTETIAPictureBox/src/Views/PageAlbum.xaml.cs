@@ -89,7 +89,7 @@ namespace TestOfSOLTETIAPictureBox.Views
       {
         g_AlbumItems.Add(new AlbumItem { アルバム名 = guide.Txbアルバム名.Text, 親フォルダ名 = guide.Txb親フォルダ.Text });
         new AlbumItem().WriteData(g_AlbumItems);
-        lsvAlbum.SelectedIndex = selloc + 1;
+        lsvAlbum.SelectedIndex = g_AlbumItems.Count - 1;
         DoEvents();
       }
     }
@@ -148,7 +148,8 @@ namespace TestOfSOLTETIAPictureBox.Views
       guide.ShowDialog();
       if (guide.DlgResult)
       {
-        AlbumItem albumItem1 = new AlbumItem { アルバム名 = guide.Txbアルバム名.Text, 親フォルダ名 = guide.Txb親フォルダ.Text };
+        AlbumItem albumItem1 = new AlbumItem { アルバム名 = guide.Txbアルバム名.Text, 親フォルダ名 = guide.Txb親フォルダ.Text,
+          表示開始日 = albumItem.表示開始日, 表示日数 = albumItem.表示日数, 全表示 = albumItem.全表示 };
         g_AlbumItems[last] = albumItem1;
         new AlbumItem().WriteData(g_AlbumItems);
       }
