@@ -35,6 +35,7 @@ namespace TestOfSOLTETIAPictureBox.Views
         private readonly ObservableCollection<MyParts> list = new ObservableCollection<MyParts>();
         private readonly ObservableCollection<削除情報> listDelete = new ObservableCollection<削除情報>();
         private string 保存先 = "";
+        private bool 出力先を指定した = false;
 
         public 画像一覧()
         {
@@ -579,8 +580,8 @@ namespace TestOfSOLTETIAPictureBox.Views
         }
 
         /// <summary>
-        /// Returns false when the file is missing or the user cancels; other exceptions propagate
-        /// to the caller.
+        /// Returns false when the file is missing, cannot be deleted or the user cancels; other
+        /// exceptions propagate to the caller.
         /// </summary>
         private bool ファイルをごみ箱に捨てる(string apath)
         {
@@ -592,6 +593,11 @@ namespace TestOfSOLTETIAPictureBox.Views
             catch (FileNotFoundException ex)
             {
                 Console.WriteLine("削除対象ファイルが存在しません：" + ex.Message);
+                return false;
+            }
+            catch (IOException ex)
+            {
+                Console.WriteLine("ファイルが別のプロセスで使用されているため、プロセスはファイルにアクセスできません。：" + ex.Message);
                 return false;
             }
             catch (OperationCanceledException ex)
@@ -654,6 +660,11 @@ namespace TestOfSOLTETIAPictureBox.Views
             catch (OperationCanceledException ex)
             {
                 Console.WriteLine("削除がキャンセルされました：" + ex.Message);
+                return false;
+            }
+            catch (ArgumentException ex)
+            {
+                Console.WriteLine("この名前は使えません：" + ex.Message);
                 return false;
             }
         }
@@ -890,11 +901,17 @@ namespace TestOfSOLTETIAPictureBox.Views
 
             string outFile = Path.GetFileNameWithoutExtension(target.MPSPath) + ".jpg";
             string saveFile = 保存先 + @"\" + outFile;
-            if (System.IO.File.Exists(saveFile) == false)
+            try
             {
-                image.Write(saveFile, MagickFormat.Jpeg);
+                if (System.IO.File.Exists(saveFile) == false)
+                {
+                    image.Write(saveFile, MagickFormat.Jpeg);
+                }
             }
-            image.Dispose();
+            finally
+            {
+                image.Dispose();
+            }
 
             DateTime 创建时间 = System.IO.File.GetCreationTime(list[cnt].MPAPath);
             DateTime 最后写入时间 = System.IO.File.GetLastWriteTime(list[cnt].MPAPath);
@@ -905,6 +922,7 @@ namespace TestOfSOLTETIAPictureBox.Views
         private void Btn出力先指定_Click(object sender, RoutedEventArgs e)
         {
             保存先 = デスクトップフォルダを開く();
+            出力先を指定した = 保存先 != "";
             ((Button)sender).Background = Brushes.GreenYellow;
             ((Button)sender).ToolTip = 保存先;
         }
@@ -912,11 +930,11 @@ namespace TestOfSOLTETIAPictureBox.Views
         /// <summary>
         /// Copies or converts every checked image into the chosen folder. HEIC, BMP and PSD go
         /// through Magick.NET as JPEG; others are copied as-is. An existing file of the same name
-        /// is kept.
+        /// is kept. The folder chosen with 出力先指定 is used; without one, a folder is asked for.
         /// </summary>
         private void Btnファイル出力_Click(object sender, RoutedEventArgs e)
         {
-            string newPath = Get保存するフォルダ名();
+            string newPath = 出力先を指定した ? 保存先 : Get保存するフォルダ名();
             if (newPath == "")
             {
                 MessageBox.Show("Please select output folder.", appName, MessageBoxButton.OK, MessageBoxImage.Warning);

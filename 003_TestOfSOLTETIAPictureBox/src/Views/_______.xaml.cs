@@ -145,7 +145,9 @@ namespace TestOfSOLTETIAPictureBox.Views
                         {
                             image.Write(stream, MagickFormat.Bmp);
                             System.Drawing.Image dImage;
-                            dImage = System.Drawing.Image.FromStream(stream);
+                            // The image reads from a stream of its own, from the start, and keeps it
+                            // open for as long as it lives.
+                            dImage = System.Drawing.Image.FromStream(new MemoryStream(stream.ToArray()));
                             WheelPictureBox oFrmPic = (WheelPictureBox)WFH.Child;
                             if (oFrmPic != null)
                             {
@@ -182,7 +184,9 @@ namespace TestOfSOLTETIAPictureBox.Views
                         {
                             image.Write(stream, MagickFormat.Bmp);
                             System.Drawing.Image dImage;
-                            dImage = System.Drawing.Image.FromStream(stream);
+                            // The image reads from a stream of its own, from the start, and keeps it
+                            // open for as long as it lives.
+                            dImage = System.Drawing.Image.FromStream(new MemoryStream(stream.ToArray()));
                             WheelPictureBox oFrmPic = (WheelPictureBox)WFH.Child;
                             if (oFrmPic != null)
                             {
@@ -247,6 +251,8 @@ namespace TestOfSOLTETIAPictureBox.Views
             // EXIF data nor its timestamps.
             DateTime? time = 撮影年月日の取得(g_filePath);
             BitmapSource bi;
+            // The image of the previous save, or the empty one the field starts with, is let go.
+            g_magickImage.Dispose();
             using (var magickImage = g_magickImage = 加工(g_filePath))
             {
                 // Frozen so the bitmap stays usable after the Magick image is disposed.
@@ -319,9 +325,9 @@ namespace TestOfSOLTETIAPictureBox.Views
                     jpgBitmapEncoder.Save(fileStream);
                 }
             }
-            catch
+            catch (Exception ex)
             {
-                MessageBox.Show("I can't save directly on Crowd System.", appName, MessageBoxButton.OK, MessageBoxImage.Asterisk);
+                MessageBox.Show("I can't save directly on Crowd System.\n" + ex.Message, appName, MessageBoxButton.OK, MessageBoxImage.Asterisk);
             }
         }
         /// <summary>
@@ -362,7 +368,8 @@ namespace TestOfSOLTETIAPictureBox.Views
             return "";
         }
         /// <summary>
-        /// Returns the EXIF capture time, otherwise the date part of the last write time.
+        /// Returns the EXIF capture time, otherwise the date part of the last write time; null for
+        /// a file WPF cannot decode.
         /// </summary>
         public DateTime? 撮影年月日の取得(string apath)
         {
@@ -440,17 +447,28 @@ namespace TestOfSOLTETIAPictureBox.Views
         {
 
             var img = new BitmapImage();
-            FileStream stream = File.OpenRead(path);
-            img.BeginInit();
-            img.CacheOption = BitmapCacheOption.OnLoad;
-            img.StreamSource = stream;
-            // The metadata is decoded from the same stream before EndInit loads the pixels;
-            // rewinding the stream lets BitmapImage read it from the start.
-            var bitmapDecoder = BitmapFrame.Create(stream);
-            var metadata = bitmapDecoder.Metadata as BitmapMetadata;
-            stream.Position = 0;
-            img.EndInit();
-            stream.Close();
+            BitmapMetadata metadata;
+            try
+            {
+                using (FileStream stream = File.OpenRead(path))
+                {
+                    img.BeginInit();
+                    img.CacheOption = BitmapCacheOption.OnLoad;
+                    img.StreamSource = stream;
+                    // The metadata is decoded from the same stream before EndInit loads the pixels;
+                    // rewinding the stream lets BitmapImage read it from the start.
+                    var bitmapDecoder = BitmapFrame.Create(stream);
+                    metadata = bitmapDecoder.Metadata as BitmapMetadata;
+                    stream.Position = 0;
+                    img.EndInit();
+                    stream.Close();
+                }
+            }
+            catch
+            {
+                // WPF cannot decode the file; the file is closed all the same.
+                return "アンサポートファイル";
+            }
 
             // 0x9003 is the EXIF DateTimeOriginal tag.
             const string Query = "/app1/ifd/exif:{uint=0x9003}";
@@ -468,7 +486,8 @@ namespace TestOfSOLTETIAPictureBox.Views
 
             // The tag is parsed and reformatted into the fixed layout 日時に変換 reads again in
             // 撮影年月日の取得.
-            return 日時に変換(Convert.ToString(metadata.GetQuery(Query))).Value.ToString("yyyy:MM:dd HH:mm:ss", System.Globalization.CultureInfo.InvariantCulture);
+            // A camera whose clock was never set writes year 0, which counts as no EXIF date.
+            return 日時に変換(Convert.ToString(metadata.GetQuery(Query)))?.ToString("yyyy:MM:dd HH:mm:ss", System.Globalization.CultureInfo.InvariantCulture) ?? "EXIF情報なし";
 
         }
         private BitmapSource GetImageSourceAutoExifOrientate(string path)
