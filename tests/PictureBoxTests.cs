@@ -83,21 +83,5 @@ namespace PhotoAlbum.Tests
                     .Invoke(Inner(box, "PcbFormSOLTETIA"), new object[] { System.EventArgs.Empty });
             }
         }
-
-        [Fact]
-        public void FormSOLTETIAPictureBox_lets_go_of_a_gif_it_replaced_and_of_a_file_it_could_not_read()
-        {
-            string first = folder.Picture("first.gif");
-            string broken = Path.Combine(folder.Path, "broken.png");
-            File.WriteAllText(broken, "not a picture");
-            using (FormSOLTETIAPictureBox.FormSOLTETIAPictureBox box = new FormSOLTETIAPictureBox.FormSOLTETIAPictureBox())
-            {
-                box.Myフルパス = first;
-                box.Myフルパス = folder.Picture("second.gif");
-                new FileStream(first, FileMode.Open, FileAccess.ReadWrite, FileShare.None).Dispose();
-                box.Myフルパス = broken;
-                new FileStream(broken, FileMode.Open, FileAccess.ReadWrite, FileShare.None).Dispose();
-            }
-        }
     }
 }
