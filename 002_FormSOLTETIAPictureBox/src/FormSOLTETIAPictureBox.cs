@@ -69,12 +69,13 @@ namespace FormSOLTETIAPictureBox
 				return myフルパス;
 			}
 			set {
-				// The path is stored before loading, so a failed load still leaves double-click
-				// using the new path.
+				// The path is stored before loading, so double-click uses the new path; a failed
+				// load logs and drops the earlier picture, which no longer matches the path.
 				myフルパス = value;	
 				try {
 					PcbFormSOLTETIA.Image = GetMyイメージ(value);
 				} catch {
+					PcbFormSOLTETIA.Image = null;
 					Console.WriteLine("イメージを登録できませんでした");
 				}
 			}
