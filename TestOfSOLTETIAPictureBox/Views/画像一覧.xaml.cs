@@ -913,10 +913,10 @@ namespace TestOfSOLTETIAPictureBox.Views
                 image.Dispose();
             }
 
-            DateTime 创建时间 = System.IO.File.GetCreationTime(list[cnt].MPAPath);
-            DateTime 最后写入时间 = System.IO.File.GetLastWriteTime(list[cnt].MPAPath);
-            DateTime 最后访问时间 = System.IO.File.GetLastAccessTime(list[cnt].MPAPath);
-            new 撮影日時の変更().変更(saveFile, 创建时间, 最后写入时间, 最后访问时间);
+            DateTime 作成日時 = System.IO.File.GetCreationTime(list[cnt].MPAPath);
+            DateTime 更新日時 = System.IO.File.GetLastWriteTime(list[cnt].MPAPath);
+            DateTime アクセス日時 = System.IO.File.GetLastAccessTime(list[cnt].MPAPath);
+            new 撮影日時の変更().変更(saveFile, 作成日時, 更新日時, アクセス日時);
         }
 
         private void Btn出力先指定_Click(object sender, RoutedEventArgs e)
@@ -957,15 +957,15 @@ namespace TestOfSOLTETIAPictureBox.Views
                     else
                     {
                         string filename = Path.GetFileName(list[i].MPSPath);
-                        DateTime 創建时间 = System.IO.File.GetCreationTime(list[i].MPAPath);
-                        DateTime 最後写入时间 = System.IO.File.GetLastWriteTime(list[i].MPAPath);
-                        DateTime 最後访问时间 = System.IO.File.GetLastAccessTime(list[i].MPAPath);
+                        DateTime 作成日時 = System.IO.File.GetCreationTime(list[i].MPAPath);
+                        DateTime 更新日時 = System.IO.File.GetLastWriteTime(list[i].MPAPath);
+                        DateTime アクセス日時 = System.IO.File.GetLastAccessTime(list[i].MPAPath);
 
                         if (System.IO.File.Exists(保存先 + @"\" + filename) == false)
                             System.IO.File.Copy(list[i].MPAPath, 保存先 + @"\" + list[i].MPSPath);
                         // Source timestamps are read before the copy and reapplied afterwards,
                         // since File.Copy gives the new file a fresh creation time.
-                        new 撮影日時の変更().変更(保存先 + @"\" + filename, 創建时间, 最後写入时间, 最後访问时间);
+                        new 撮影日時の変更().変更(保存先 + @"\" + filename, 作成日時, 更新日時, アクセス日時);
                     }
                     // A finished item shows a full progress bar; the value only ever jumps from 0
                     // to 100.
