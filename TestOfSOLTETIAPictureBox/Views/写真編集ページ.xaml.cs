@@ -90,10 +90,10 @@ namespace TestOfSOLTETIAPictureBox.Views
             // Resetting sliders and radio buttons raises their change events, which redraw the
             // previous g_filePath before it is replaced below.
             初期化();
-            string fileaPath = (string)Application.Current.Properties["strファイルの完全パス"];
-            g_filePath = fileaPath;
+            string filePath = (string)Application.Current.Properties["strファイルの完全パス"];
+            g_filePath = filePath;
 
-            写真表示(fileaPath);
+            写真表示(filePath);
             if (g_filePath != "")
             {
                 App.Current.Properties["タスクバータイトル"] = g_filePath;
@@ -226,12 +226,12 @@ namespace TestOfSOLTETIAPictureBox.Views
             {
                 image.Rotate(270);
             }
-            var bri = new Percentage((double)Sld明るさ.Value);
-            var contrast = new Percentage((double)Sldコントラスト.Value);
+            var bri = new Percentage(Sld明るさ.Value);
+            var contrast = new Percentage(Sldコントラスト.Value);
 
             image.BrightnessContrast(bri, contrast);
 
-            var gamma = new Percentage((double)Sldガンマ.Value);
+            var gamma = new Percentage(Sldガンマ.Value);
             // Percentage times a number gives that share of it: slider 50 gives 1.0 + 1.0 = 2.0,
             // and the minimum of -40 gives 1.0 - 0.8 = 0.2, which keeps gamma above zero.
             var gammaValue = 1.0 + 2 * gamma;
@@ -246,7 +246,6 @@ namespace TestOfSOLTETIAPictureBox.Views
         /// </summary>
         private void Btn保存_Click(object sender, RoutedEventArgs e)
         {
-            string Name = Path.GetFileNameWithoutExtension(g_filePath);
             // The date is read before the overwrite, because the new file keeps neither the old
             // EXIF data nor its timestamps.
             DateTime? time = 撮影年月日の取得(g_filePath);
@@ -336,7 +335,7 @@ namespace TestOfSOLTETIAPictureBox.Views
         /// </summary>
         private void Btn名前を付けて保存_Click(object sender, RoutedEventArgs e)
         {
-            保存先 = デスクトップフォルダを開く2();
+            保存先 = Get保存するファイル名();
             if (保存先 == "")
             {
                 _ = MessageBox.Show("Please name filename.", appName, MessageBoxButton.OK, MessageBoxImage.Exclamation);
@@ -354,7 +353,7 @@ namespace TestOfSOLTETIAPictureBox.Views
                 magickImage.Write(保存先, ImageMagick.MagickFormat.Jpg);
             }
         }
-        private string デスクトップフォルダを開く2()
+        private string Get保存するファイル名()
         {
             System.Windows.Forms.SaveFileDialog f = new System.Windows.Forms.SaveFileDialog();
             f.Filter = "すべてのファイル|*.*";
@@ -373,10 +372,10 @@ namespace TestOfSOLTETIAPictureBox.Views
         /// </summary>
         public DateTime? 撮影年月日の取得(string apath)
         {
-            string ctime2 = GetEXIF(apath);
-            if (ctime2 != "EXIF情報なし")
+            string str撮影時間 = GetEXIF(apath);
+            if (str撮影時間 != "EXIF情報なし")
             {
-                return 日時に変換(ctime2);
+                return 日時に変換(str撮影時間);
             }
             else
             {
@@ -473,16 +472,16 @@ namespace TestOfSOLTETIAPictureBox.Views
             // 0x9003 is the EXIF DateTimeOriginal tag.
             const string Query = "/app1/ifd/exif:{uint=0x9003}";
 
-            bool b = false;
+            bool 撮影日時なし = false;
             try
             {
-                b = !metadata.ContainsQuery(Query);
+                撮影日時なし = !metadata.ContainsQuery(Query);
             }
             catch
             {
                 return "EXIF情報なし";
             }
-            if (b == true) return "EXIF情報なし";
+            if (撮影日時なし == true) return "EXIF情報なし";
 
             // The tag is parsed and reformatted into the fixed layout 日時に変換 reads again in
             // 撮影年月日の取得.
