@@ -82,7 +82,6 @@ namespace TestOfSOLTETIAPictureBox.Views
     #region アルバム編集 msg
     private void BtnAdd_Click(object sender, RoutedEventArgs e)
     {
-      int selloc = lsvAlbum.SelectedIndex;
       WinAlbumGuide guide = new WinAlbumGuide();
       guide.ShowDialog();
       if (guide.DlgResult)
@@ -99,7 +98,7 @@ namespace TestOfSOLTETIAPictureBox.Views
 
       try
       {
-        var task = System.Windows.Threading.Dispatcher.CurrentDispatcher.BeginInvoke(
+        System.Windows.Threading.Dispatcher.CurrentDispatcher.BeginInvoke(
                       System.Windows.Threading.DispatcherPriority.Background,
                       new System.Windows.Threading.DispatcherOperationCallback(obj =>
                       {
@@ -172,12 +171,12 @@ namespace TestOfSOLTETIAPictureBox.Views
     {
       if (選択行 == -1) { return; }
 
-      int hensu = 選択行; if (hensu <= 0) { return; }
-      AlbumItem itemhenkan = g_AlbumItems[hensu - 1];
-      g_AlbumItems[hensu - 1] = g_AlbumItems[hensu];
-      g_AlbumItems[hensu] = itemhenkan;
+      int 元の行 = 選択行; if (元の行 <= 0) { return; }
+      AlbumItem 隣のアイテム = g_AlbumItems[元の行 - 1];
+      g_AlbumItems[元の行 - 1] = g_AlbumItems[元の行];
+      g_AlbumItems[元の行] = 隣のアイテム;
       移動中 = true;
-      lsvAlbum.SelectedIndex = hensu - 1;
+      lsvAlbum.SelectedIndex = 元の行 - 1;
       new AlbumItem().WriteData(g_AlbumItems);
       一覧に反映させる();
       //選択項目再描画
@@ -189,12 +188,12 @@ namespace TestOfSOLTETIAPictureBox.Views
     {
       if (選択行 == -1) { return; }
 
-      int hensu = 選択行; if (hensu > g_AlbumItems.Count - 1 - 1) { return; }
-      AlbumItem itemhenkan = g_AlbumItems[hensu + 1];
-      g_AlbumItems[hensu + 1] = g_AlbumItems[hensu];
-      g_AlbumItems[hensu] = itemhenkan;
+      int 元の行 = 選択行; if (元の行 > g_AlbumItems.Count - 1 - 1) { return; }
+      AlbumItem 隣のアイテム = g_AlbumItems[元の行 + 1];
+      g_AlbumItems[元の行 + 1] = g_AlbumItems[元の行];
+      g_AlbumItems[元の行] = 隣のアイテム;
       移動中 = true;
-      lsvAlbum.SelectedIndex = hensu + 1;
+      lsvAlbum.SelectedIndex = 元の行 + 1;
       new AlbumItem().WriteData(g_AlbumItems);
       一覧に反映させる();
 
