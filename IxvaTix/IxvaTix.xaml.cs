@@ -39,9 +39,9 @@ namespace IxvaTix
             // Values set by bindings or styles skip the CLR setter, so the callback forwards
             // non-empty paths to MyPath, where the image loading lives. An empty or null path
             // returns early and keeps the current preview.
-            IxvaTix IxvaTixContol = (IxvaTix)d;
+            IxvaTix IxvaTixControl = (IxvaTix)d;
 
-            IxvaTixContol.MyPath = value;
+            IxvaTixControl.MyPath = value;
         }
         //コントロール部分の画面
         public IxvaTix()
